@@ -33,7 +33,7 @@ namespace UnityEngine
             Input.heldLastFrame = Input.held;
             Input.held = new HashSet<KeyCode>(held);
             (Input.mouseX, Input.mouseY) = (mouseX, mouseY);
-            var scripts = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+            var scripts = objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
             foreach (var script in scripts)
                 if (script.gameObject.activeInHierarchy && started.Add(script))
                     Call(script, "Start");
