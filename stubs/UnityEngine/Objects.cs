@@ -10,7 +10,7 @@ namespace UnityEngine
 
         public static GameObject Instantiate(GameObject original)
         {
-            var clone = new GameObject(original.name + "(Clone)") { layer = original.layer };
+            var clone = new GameObject(original.name + "(Clone)");
             clone.transform.position = original.transform.position;
             clone.transform.rotation = original.transform.rotation;
             foreach (var component in original.components.Skip(1))
