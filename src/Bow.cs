@@ -76,7 +76,7 @@ public class Bow : MonoBehaviour
     }
     private void OnTriggerExit(Collider other)
     {
-        if (canGetBow)
+        if (other.name == "bow")
         {
             canGetBow = false;
         }

@@ -56,7 +56,7 @@ public class Movement : MonoBehaviour
         }
 
         //Camera movement
-        xRot -= Input.GetAxis("Mouse Y");
+        xRot = Mathf.Clamp(xRot - Input.GetAxis("Mouse Y"), -60, 60);
         if (!freezeRotation)
         {
             // The pitch is scaled by 1.5 before clamping, so it reaches ±90 when xRot is ±60.

@@ -54,7 +54,8 @@ public class Levers : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
-        checkCollider = null;
+        if (other == checkCollider)
+            checkCollider = null;
     }
 
     private void OnCollisionEnter(Collision collision) //Checks if door can open.
@@ -70,7 +71,8 @@ public class Levers : MonoBehaviour
 
     private void OnCollisionExit(Collision collision)
     {
-        canOpenDoor = false;
+        if (collision.gameObject.name == "Hitbox")
+            canOpenDoor = false;
         Debug.Log(canOpenDoor);
     }
 }

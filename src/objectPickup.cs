@@ -88,8 +88,8 @@ public class ObjectManagment : MonoBehaviour
 
     private void OnTriggerExit(Collider other) //Triggers when player leaves collider.
     {
-        // Leaving any trigger clears the candidate, even when it is not the pickup.
-        otherObject = null;
+        if (other.gameObject == otherObject)
+            otherObject = null;
     }
 
 }

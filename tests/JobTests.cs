@@ -48,7 +48,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Look_LocksCursor_TurnsPlayer_PitchStopsAtClampWhileXRotGoesOn()
+    public void Look_LocksCursor_TurnsPlayer_PitchAndXRotStopAtClamp()
     {
         var camera = Find("Camera").transform;
         Play("mouse 45 -20");
@@ -58,7 +58,7 @@ public class JobTests
         Play("mouse 0 -80");
         Assert.Equal(90, camera.localEulerAngles.x, 3);
         Play("mouse 0 70");
-        Assert.Equal(45, camera.localEulerAngles.x, 3);
+        Assert.Equal(345, camera.localEulerAngles.x, 3);
     }
 
     [Fact]
@@ -88,7 +88,7 @@ public class JobTests
         GameInfo.hasBow = false;
         Play("Space", "");
         Assert.False(GameInfo.hasBow);
-        Play("enter Player bow", "Space", "");
+        Play("enter Player bow", "exit Player Rock", "Space", "");
         Assert.True(GameInfo.hasBow);
         GameInfo.hasBow = false;
         Play("exit Player bow", "Space", "");
@@ -212,7 +212,7 @@ public class JobTests
         Assert.False(Find("Floor").activeSelf);
     }
 
-    private static string PullLever(string lever) => Play($"enter Hitbox {lever}", "Space", "", $"exit Hitbox {lever}");
+    private static string PullLever(string lever) => Play($"enter Hitbox {lever}", $"exit bow {lever}", "Space", "", $"exit Hitbox {lever}");
 
     [Fact]
     public void Levers_InOrder_CountToDone()
@@ -241,7 +241,7 @@ public class JobTests
         Assert.True(Find("CageDoor").activeSelf);
         Play("enter Player Crowbar", "Space", "", "touch Hitbox CageDoor", "untouch Hitbox CageDoor", "Space", "");
         Assert.True(Find("CageDoor").activeSelf);
-        Play("touch Hitbox CageDoor", "Space", "");
+        Play("touch Hitbox CageDoor", "untouch bow CageDoor", "Space", "");
         Assert.False(Find("CageDoor").activeSelf);
     }
 
@@ -262,9 +262,9 @@ public class JobTests
     {
         Play("enter Player bow", "Space", "");
         Assert.Null(Objectives.currentItem);
-        Play("enter Player Crowbar", "exit Player bow", "Space", "");
+        Play("enter Player Crowbar", "exit Player Crowbar", "Space", "");
         Assert.Null(Objectives.currentItem);
-        Play("enter Player Crowbar", "Space", "", "enter Player Rock", "Space", "");
+        Play("enter Player Crowbar", "exit Player bow", "Space", "", "enter Player Rock", "Space", "");
         Assert.Equal("Crowbar", Objectives.currentItem);
         Near(5, 0, 4, Find("Rock").transform.position);
     }
