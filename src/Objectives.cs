@@ -22,18 +22,17 @@ public class Levers : MonoBehaviour
         {
             if (checkCollider != null)
             {
-                // leversLeft counts levers already pulled, so the next valid lever ends in
-                // leversLeft + 1.
-                if (Objectives.leversLeft +  1 == int.Parse(gameObject.name.Substring(gameObject.name.Length - 1)))
+                // The next valid lever ends in leversPulled + 1.
+                if (Objectives.leversPulled +  1 == int.Parse(gameObject.name.Substring(gameObject.name.Length - 1)))
                 {
-                    Objectives.leversLeft++;
-                    Debug.Log(Objectives.leversLeft);
-                    if (Objectives.leversLeft == 3)
+                    Objectives.leversPulled++;
+                    Debug.Log(Objectives.leversPulled);
+                    if (Objectives.leversPulled == 3)
                         Debug.Log("Done!");
                 }
                 else //Must reset from the beginning
                 {
-                    Objectives.leversLeft = 0; //Reset
+                    Objectives.leversPulled = 0; //Reset
 
                 }
             }
@@ -79,7 +78,7 @@ public class Levers : MonoBehaviour
 
 public class Objectives
 {
-    public static int leversLeft = 0; //Used to check if lever pulling/door activation is correct.
+    public static int leversPulled = 0; //Used to check if lever pulling/door activation is correct.
     public static GameObject door;
     public static string currentItem;
     public static bool swap = false;

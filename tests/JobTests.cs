@@ -13,7 +13,7 @@ public class JobTests
     public JobTests()
     {
         (GameInfo.hasBow, GameInfo.closeDoor, GameInfo.target, GameInfo.doorPoints) = (false, true, 0, 0);
-        (Objectives.leversLeft, Objectives.door, Objectives.currentItem, Objectives.swap) = (0, null, null, false);
+        (Objectives.leversPulled, Objectives.door, Objectives.currentItem, Objectives.swap) = (0, null, null, false);
         Program.Build();
     }
 
@@ -218,7 +218,7 @@ public class JobTests
     public void Levers_InOrder_CountToDone()
     {
         var log = PullLever("lever1") + PullLever("lever2") + PullLever("lever3");
-        Assert.Equal(3, Objectives.leversLeft);
+        Assert.Equal(3, Objectives.leversPulled);
         Assert.Contains("Done!", log);
     }
 
@@ -227,11 +227,11 @@ public class JobTests
     {
         PullLever("lever1");
         Play("Space", "");
-        Assert.Equal(1, Objectives.leversLeft);
+        Assert.Equal(1, Objectives.leversPulled);
         PullLever("lever3");
-        Assert.Equal(0, Objectives.leversLeft);
+        Assert.Equal(0, Objectives.leversPulled);
         Play("enter Player lever1", "Space", "");
-        Assert.Equal(0, Objectives.leversLeft);
+        Assert.Equal(0, Objectives.leversPulled);
     }
 
     [Fact]
