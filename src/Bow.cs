@@ -14,7 +14,7 @@ public class Bow : MonoBehaviour
     private bool bowLoop = true;
     private bool canGetBow = false;
     private bool canShoot = false;
-    private Vector3 vectorZero = new Vector3(0, 0, 0);
+    private Vector3 vectorZero = Vector3.zero;
 
     private void Start()
     {
@@ -39,7 +39,7 @@ public class Bow : MonoBehaviour
                 bow.transform.position = player.transform.position + player.transform.right / 2 + player.transform.forward / 2;
                 bow.transform.SetParent(player.transform);
                 Debug.Log("Bow rotation :" + bow.transform.eulerAngles.ToString());
-                bow.transform.localEulerAngles = new Vector3(0, 0, 0);
+                bow.transform.localEulerAngles = Vector3.zero;
                 // Attach runs only once; afterwards the bow follows the player through parenting.
                 bowLoop = false;
             }
@@ -54,7 +54,7 @@ public class Bow : MonoBehaviour
                 newArrow.GetComponent<Animator>().SetBool("arrowDrawn", true);
                 newArrow.transform.SetParent(bow.transform);
                 newArrow.transform.localPosition = new Vector3(0, 0, 2f);
-                newArrow.transform.localEulerAngles = new Vector3(0, 0, 0);
+                newArrow.transform.localEulerAngles = Vector3.zero;
             }
             if (Input.GetKeyUp(KeyCode.T))
             {
