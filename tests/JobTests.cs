@@ -7,7 +7,7 @@ using static Program;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job of JOBS.md, then the rules they rest on, played through the example's scene.</summary>
+/// <summary>One test a job, then the rules they rest on, played through the example's scene.</summary>
 public class JobTests
 {
     public JobTests()
